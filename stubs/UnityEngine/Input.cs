@@ -75,7 +75,11 @@ namespace UnityEngine {
 			GUI.Put("slider " + number, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			return value;
 		}
-		public static bool Toggle(bool value, string text) { return GUI.Clicked(value ? "toggle on" : "toggle off", text) ? !value : value; }
+		public static bool Toggle(bool value, string text) {
+			if (GUI.clicks.Remove(text)) value = !value;
+			GUI.Put(value ? "toggle on" : "toggle off", text);
+			return value;
+		}
 		public static Vector2 BeginScrollView(Vector2 scrollPosition) { return scrollPosition; }
 		public static void EndScrollView() { }
 	}
