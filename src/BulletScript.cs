@@ -72,8 +72,6 @@ public class BulletScript : MonoBehaviour {
 			
 			
 			
-			GameObject.Find("_MasterObj").GetComponent<MasterScript>().MakeShockwave(hit.point, thisPlayer, 5.0f, 5);
-			
 			if (hit.collider.gameObject.layer != 0) {
 				int enemyNum = 0;
 				if (hit.collider.gameObject.layer == 8) enemyNum = 0;
@@ -85,6 +83,8 @@ public class BulletScript : MonoBehaviour {
 				GameObject.Find("_MasterObj").GetComponent<MasterScript>().BulletDamage(enemyNum, thisPlayer);
 			
 			}
+			GameObject.Find("_MasterObj").GetComponent<MasterScript>().MakeShockwave(hit.point, thisPlayer, 5.0f, 5);
+			
 		
 		
 			Destroy(gameObject);

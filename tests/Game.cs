@@ -19,6 +19,25 @@ public static class Game {
 	public static void Press(KeyCode key) { Engine.Press(key); Engine.RunFrame(); }
 	public static void Release(KeyCode key) { Engine.Release(key); Engine.RunFrame(); }
 	public static void Tap(KeyCode key) { Press(key); Release(key); }
+	// from the title: joins a player on each device by its Action key, readies them all and waits until the match is on
+	public static void StartMatch(string gameStyle, params KeyCode[] actionKeys) {
+		Click("New Match");
+		Master.gameStyle = gameStyle;
+		foreach (KeyCode key in actionKeys) Tap(key);
+		Frames(5);
+		foreach (KeyCode key in actionKeys) Tap(key);
+		Frames(3);
+	}
+	public static void CountIn() { Frames(300); }
+	public static string GameText { get { return GameObject.Find("GameText").GetComponent<TextMesh>().text; } }
+	public static GameObject Visible(string name) { return Engine.Visible().Find(go => go.name == name); }
+	public static Card Card(string suit, string value) {
+		foreach (Transform card in GameObject.Find("_CardObjContainer").transform) {
+			Card c = card.GetComponent<Card>();
+			if (c.suit == suit && c.cvalue == value) return c;
+		}
+		return null;
+	}
 	public static bool Shows(string text) { return Engine.screen.Exists(c => c.text == text); }
 	public static T Get<T>(string objectName) where T : Component { return GameObject.Find(objectName).GetComponent<T>(); }
 	public static MasterScript Master { get { return Get<MasterScript>("_MasterObj"); } }

@@ -134,7 +134,7 @@ namespace UnityEngine {
 		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
 		public static float Abs(float f) { return System.Math.Abs(f); }
-		public static float Round(float f) { return (float)System.Math.Round(f, System.MidpointRounding.ToEven); }
+		public static float Round(float f) { return (float)System.Math.Round(f, System.MidpointRounding.ToEven) + 0f; } // no negative zero, as Unity prints it
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 	}
