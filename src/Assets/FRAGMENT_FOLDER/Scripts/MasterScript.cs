@@ -627,8 +627,11 @@ public class MasterScript : MonoBehaviour {
 						turnTimeObj.transform.localScale = newTimerScale;
 						turnTimeObj.transform.localPosition = new Vector3(newTimerScale.x/2f, 0, 0);
 						if (Time.time >= turnTimer) {
-							players[playerTurnID].GetComponent<PlayerControl>().TakeUnstoppableDamage(100);
-							NextPlayerTurn();
+							PlayerControl timedOutPlayer = players[playerTurnID].GetComponent<PlayerControl>();
+							timedOutPlayer.TakeUnstoppableDamage(100);
+							if (timedOutPlayer.playersTurn) { // dying has passed the turn already
+								NextPlayerTurn();
+							}
 						}
 					}
 					if (Time.time >= timer) {
