@@ -68,9 +68,10 @@ public static class Scene {
 
 	static GameObject Podiums(string name, int count) {
 		GameObject root = Make(name, null, 0, 0, 0);
+		Solid("Floor", root, 0, -2.5f, 30, 1);
 		for (int i = 0; i < count; i++) {
 			float x = count == 3 ? -4 + 4 * i : -4 + 2 * i;
-			Solid("Place" + (i + 1), root, x, -1.5f - 0.3f * i, 1.6f, 2);
+			Solid("Place" + (i + 1), root, x, -1.5f - 0.3f * i, 1.9f, 2);
 		}
 		return Engine.Prefab(root);
 	}
