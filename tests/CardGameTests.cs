@@ -8,9 +8,7 @@ public class CardGameTests {
 	[Fact]
 	public void TurnPlayerPlaysOntoThePileAndTimeOutsPassTheTurn() {
 		Game.Start();
-		Game.Click("Edit Options");
-		Game.Click("5 Seconds");
-		Game.Click("Back");
+		Game.Options("5 Seconds");
 		Game.StartMatch("CARD", KeyCode.X, KeyCode.M);
 		Game.CountIn();
 		PlayerControl first = Game.Player(1).playersTurn ? Game.Player(1) : Game.Player(2);
@@ -69,9 +67,6 @@ public class CardGameTests {
 	[Fact]
 	public void CardMatchEndsWhenNoPlayerIsLeftToTakeATurn() {
 		Game.Start();
-		Game.Click("Edit Options");
-		Game.Click("5 Seconds");
-		Game.Click("Back");
 		Game.StartMatch("CARD", KeyCode.X, KeyCode.M, KeyCode.Joystick1Button1);
 		Game.CountIn();
 		PlayerControl winner = Game.Player(1), survivor = Game.Player(2), loser = Game.Player(3);
@@ -88,9 +83,7 @@ public class CardGameTests {
 		Assert.InRange(loser.avatarObj.transform.position.x, 3.5f, 4.5f);
 
 		Game.Start();
-		Game.Click("Edit Options");
-		Game.Click("5 Seconds");
-		Game.Click("Back");
+		Game.Options("5 Seconds");
 		Game.StartMatch("CARD", KeyCode.X);
 		Game.CountIn();
 		Game.Player(1).lives = 1;

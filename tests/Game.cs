@@ -19,6 +19,12 @@ public static class Game {
 	public static void Press(KeyCode key) { Engine.Press(key); Engine.RunFrame(); }
 	public static void Release(KeyCode key) { Engine.Release(key); Engine.RunFrame(); }
 	public static void Tap(KeyCode key) { Press(key); Release(key); }
+	// from the title: sets options with their buttons
+	public static void Options(params string[] buttons) {
+		Click("Edit Options");
+		foreach (string button in buttons) Click(button);
+		Click("Back");
+	}
 	// from the title: joins a player on each device by its Action key, readies them all and waits until the match is on
 	public static void StartMatch(string gameStyle, params KeyCode[] actionKeys) {
 		Click("New Match");

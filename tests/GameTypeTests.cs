@@ -9,9 +9,7 @@ public class GameTypeTests {
 	[Fact]
 	public void SurvivalScoresDamageAndDeathsThenRanksWhenTheClockRunsOut() {
 		Game.Start();
-		Game.Click("Edit Options");
-		Game.Click("1 Minute");
-		Game.Click("Back");
+		Game.Options("1 Minute");
 		Game.StartMatch("SURVIVAL", KeyCode.X, KeyCode.M);
 		Game.CountIn();
 		PlayerControl dealer = Game.Player(1), victim = Game.Player(2);

@@ -57,9 +57,7 @@ public class MatchTests {
 		Assert.Matches("^[12]:[0-5][0-9]$", Game.GameText);
 
 		Game.Start();
-		Game.Click("Edit Options");
-		Game.Click("Show Avatars on HUD? (turn off for performance boost)");
-		Game.Click("Back");
+		Game.Options("Show Avatars on HUD? (turn off for performance boost)");
 		Game.StartMatch("SURVIVAL", KeyCode.X);
 		Assert.Null(GameObject.Find("avatarWindow"));
 		Assert.Null(GameObject.Find("RenderCam(Clone)"));
