@@ -128,14 +128,10 @@ namespace UnityEngine {
 			go.layer = original.layer;
 			map[original] = go;
 			map[original.transform] = go.transform;
+			go.transform.parent = parent;
 			go.transform.localPosition = original.transform.localPosition;
 			go.transform.localRotation = original.transform.localRotation;
 			go.transform.localScale = original.transform.localScale;
-			if (parent != null) {
-				go.transform.parent = parent;
-				go.transform.localPosition = original.transform.localPosition;
-				go.transform.localRotation = original.transform.localRotation;
-			}
 			foreach (Component c in original.components) {
 				if (!(c is Transform)) map[c] = go.AddComponent(c.GetType());
 			}
