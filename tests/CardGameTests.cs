@@ -75,7 +75,7 @@ public class CardGameTests {
 		loser.TakeUnstoppableDamage(100);
 		Game.Frames(1);
 		Assert.Equal("Ghost(Clone)", loser.avatarObj.name);
-		Assert.Equal("Lives: 0", ((GameObject)Game.Field(loser, "playerHud")).transform.Find("LivesText").GetComponent<TextMesh>().text);
+		Assert.Equal("Lives: 0", Game.HudText(loser));
 		Game.Master.GameOver();
 		Game.Frames(1);
 		Assert.InRange(winner.avatarObj.transform.position.x, -4.5f, -3.5f);

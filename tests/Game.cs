@@ -36,6 +36,8 @@ public static class Game {
 	}
 	public static void CountIn() { Frames(300); }
 	public static string GameText { get { return GameObject.Find("GameText").GetComponent<TextMesh>().text; } }
+	// the "Lives:", "Score:" or "Cards Fed:" text on the player's own HUD
+	public static string HudText(PlayerControl player) { return ((GameObject)Field(player, "playerHud")).transform.Find("LivesText").GetComponent<TextMesh>().text; }
 	public static GameObject Visible(string name) { return Engine.Visible().Find(go => go.name == name); }
 	public static Card Card(string suit, string value) {
 		foreach (Transform card in GameObject.Find("_CardObjContainer").transform) {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class GameTypeTests {
-	static string HudText(PlayerControl player) { return ((GameObject)Game.Field(player, "playerHud")).transform.Find("LivesText").GetComponent<TextMesh>().text; }
 	static string Place(PlayerControl player) { return ((GameObject)Game.Field(player, "resultPositionDisplay")).transform.Find("New Text").GetComponent<TextMesh>().text; }
 
 	[Fact]
@@ -19,8 +18,8 @@ public class GameTypeTests {
 		Game.Frames(50);
 		victim.TakeDamage(10, dealer);
 		Game.Frames(1);
-		Assert.Equal("Score: 110", HudText(dealer));
-		Assert.Equal("Score: -100", HudText(victim));
+		Assert.Equal("Score: 110", Game.HudText(dealer));
+		Assert.Equal("Score: -100", Game.HudText(victim));
 		Game.Frames(3000);
 		Assert.Equal("1st", Place(dealer));
 		Assert.Equal("2nd", Place(victim));
@@ -43,7 +42,7 @@ public class GameTypeTests {
 		Card fed = feeder.hand[0];
 		Game.Tap(KeyCode.X);
 		Game.Frames(1);
-		Assert.Equal("Cards Fed: 1", HudText(feeder));
+		Assert.Equal("Cards Fed: 1", Game.HudText(feeder));
 		Assert.True(((ArrayList)Game.Field(Game.Master, "deck")).Contains(fed));
 		Assert.Equal(thing, GameObject.Find("MovingCard(Clone)").GetComponent<MovingCardScript>().targetObj);
 		Engine.Press(KeyCode.RightArrow);
