@@ -630,11 +630,11 @@ public class PlayerControl : MonoBehaviour {
 			Destroy(renderCam);
 		}
 		
-		actionWait = 60;
-		
 		ready = false;
 		
 		KillSelf();
+		
+		actionWait = 60;
 		
 		switch (outcome) {
 			case "WIN":
@@ -736,7 +736,7 @@ public class PlayerControl : MonoBehaviour {
 			}
 			grounded = false;
 			
-			transform.position += Vector3.up*0.15f;
+			avatarObj.transform.position += Vector3.up*0.15f;
 		}
 		
 		if (moveVector.magnitude > 0.5f) {
@@ -970,6 +970,7 @@ public class PlayerControl : MonoBehaviour {
 								movingCardObj.GetComponent<MovingCardScript>().targetObj = avatarObj;
 								
 								ReapplyCardTextures();
+								break;
 							}
 						}
 					}

@@ -29,8 +29,8 @@ public class RibbonMeshScriptAlways : MonoBehaviour {
 		while (goon) {
 			int foundBone = 0;
 			foreach (Transform target in thisTransform) {
-				foundBone++;
 				if (target.GetComponent<SkinnedMeshRenderer> () == null) {
+					foundBone++;
 					thisTransform = target;
 					numLinks++;
 				}
@@ -52,8 +52,8 @@ public class RibbonMeshScriptAlways : MonoBehaviour {
 		while (goon) {
 			int foundBone = 0;
 			foreach (Transform target in thisTransform) {
-				foundBone++;
 				if (target.GetComponent<SkinnedMeshRenderer> () == null) {
+					foundBone++;
 					bonesArray[i] = target.gameObject;
 					positionArray[i] = bonesArray[i].transform.position;
 					thisTransform = target;

@@ -115,11 +115,13 @@ public class MatchTests {
 		Game.Tap(KeyCode.S);
 		Game.Frames(1);
 		Assert.Equal(1.3f, GameObject.Find("PlayerHUD(Clone)").transform.Find("CardWindow2").localScale.y, 3);
+		Game.Tap(KeyCode.X);
 		Engine.Press(KeyCode.LeftArrow);
 		Game.Frames(36);
 		Engine.Release(KeyCode.LeftArrow);
 		Game.Frames(1);
 		Assert.NotNull(player.hand[0]);
+		Assert.Null(player.hand[1]);
 		Assert.Equal(player.hand[0].cardTexture, Game.Visible("CardWindow1").renderer.material.GetTexture("_MainTex"));
 		Assert.NotNull(GameObject.Find("MovingCard(Clone)"));
 		Assert.NotNull(Game.Visible("Plane"));
@@ -247,6 +249,17 @@ public class MatchTests {
 		Engine.Press(KeyCode.RightArrow);
 		Game.Frames(15);
 		Assert.True(ribbonEnd.position.x - Position(player).x < atRest.x - 0.05f);
+
+		// a ribbon whose last bone holds its skinned mesh
+		GameObject ribbon = new GameObject("Ribbon");
+		GameObject end = new GameObject("Ribbon_001");
+		end.transform.parent = ribbon.transform;
+		end.transform.position = new Vector3(0, -0.3f, 0);
+		new GameObject("RibbonMesh").AddComponent<SkinnedMeshRenderer>().transform.parent = end.transform;
+		ribbon.AddComponent<RibbonMeshScriptAlways>();
+		System.Threading.Thread frame = new System.Threading.Thread(() => Game.Frames(1)) { IsBackground = true };
+		frame.Start();
+		Assert.True(frame.Join(5000));
 		Assert.Empty(Engine.errors);
 	}
 
