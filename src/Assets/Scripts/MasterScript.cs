@@ -737,62 +737,62 @@ public class MasterScript : MonoBehaviour {
 				}
 			}
 		} else if (gameStyle == "SURVIVAL" || gameStyle == "FEEDTHETHING") {
-			int scare1 = -999999;
-			int scare2 = -999999;
-			int scare3 = -999999;
-			int scare4 = -999999;
-			int scare5 = -999999;
+			int score1 = -999999;
+			int score2 = -999999;
+			int score3 = -999999;
+			int score4 = -999999;
+			int score5 = -999999;
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score > scare1) {
-						scare1 = players[i].GetComponent<PlayerControl>().score;
+					if (players[i].GetComponent<PlayerControl>().score > score1) {
+						score1 = players[i].GetComponent<PlayerControl>().score;
 					}
 				}
 			}
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score > scare2 && players[i].GetComponent<PlayerControl>().score < scare1 ) {
-						scare2 = players[i].GetComponent<PlayerControl>().score;
+					if (players[i].GetComponent<PlayerControl>().score > score2 && players[i].GetComponent<PlayerControl>().score < score1 ) {
+						score2 = players[i].GetComponent<PlayerControl>().score;
 					}
 				}
 			}
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score > scare3 && players[i].GetComponent<PlayerControl>().score < scare2 ) {
-						scare3 = players[i].GetComponent<PlayerControl>().score;
+					if (players[i].GetComponent<PlayerControl>().score > score3 && players[i].GetComponent<PlayerControl>().score < score2 ) {
+						score3 = players[i].GetComponent<PlayerControl>().score;
 					}
 				}
 			}
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score > scare4 && players[i].GetComponent<PlayerControl>().score < scare3 ) {
-						scare4 = players[i].GetComponent<PlayerControl>().score;
+					if (players[i].GetComponent<PlayerControl>().score > score4 && players[i].GetComponent<PlayerControl>().score < score3 ) {
+						score4 = players[i].GetComponent<PlayerControl>().score;
 					}
 				}
 			}
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score > scare5 && players[i].GetComponent<PlayerControl>().score < scare4 ) {
-						scare5 = players[i].GetComponent<PlayerControl>().score;
+					if (players[i].GetComponent<PlayerControl>().score > score5 && players[i].GetComponent<PlayerControl>().score < score4 ) {
+						score5 = players[i].GetComponent<PlayerControl>().score;
 					}
 				}
 			}
-			print("Scare1: " + scare1.ToString());
-			print("Scare2: " + scare2.ToString());
-			print("Scare3: " + scare3.ToString());
-			print("Scare4: " + scare4.ToString());
-			print("Scare5: " + scare5.ToString());
+			print("Scare1: " + score1.ToString());
+			print("Scare2: " + score2.ToString());
+			print("Scare3: " + score3.ToString());
+			print("Scare4: " + score4.ToString());
+			print("Scare5: " + score5.ToString());
 			for (int i = 0; i < players.Length; i ++) {
 				if (players[i] != null) {
-					if (players[i].GetComponent<PlayerControl>().score == scare1) {
+					if (players[i].GetComponent<PlayerControl>().score == score1) {
 						players[i].GetComponent<PlayerControl>().GameOver("1");
-					} else if (players[i].GetComponent<PlayerControl>().score == scare2) {
+					} else if (players[i].GetComponent<PlayerControl>().score == score2) {
 						players[i].GetComponent<PlayerControl>().GameOver("2");
-					} else if (players[i].GetComponent<PlayerControl>().score == scare3) {
+					} else if (players[i].GetComponent<PlayerControl>().score == score3) {
 						players[i].GetComponent<PlayerControl>().GameOver("3");
-					} else if (players[i].GetComponent<PlayerControl>().score == scare4) {
+					} else if (players[i].GetComponent<PlayerControl>().score == score4) {
 						players[i].GetComponent<PlayerControl>().GameOver("4");
-					} else if (players[i].GetComponent<PlayerControl>().score == scare5) {
+					} else if (players[i].GetComponent<PlayerControl>().score == score5) {
 						players[i].GetComponent<PlayerControl>().GameOver("5");
 					}
 				}
