@@ -20,7 +20,7 @@ public class DeckPickupScript : MonoBehaviour {
 			wait--;
 			waitBarPlane.renderer.enabled = true;
 			int waitMax = GameObject.Find("_MasterObj").GetComponent<MasterScript>().pickupDelay;
-			waitBar.transform.localScale = new Vector3((float)wait/(float)waitMax, 1.0f, 1.0f);
+			waitBar.transform.localScale = new Vector3((float)wait/waitMax, 1.0f, 1.0f);
 			
 
 		} else {

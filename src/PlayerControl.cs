@@ -342,7 +342,7 @@ public class PlayerControl : MonoBehaviour {
 			dropPoints  = GameObject.FindGameObjectsWithTag("DropPoint");
 		}
 		else {
-			dropPoints = (GameObject[])new GameObject[0];
+			dropPoints = new GameObject[0];
 		}
 		
 		playerHud = (GameObject)Instantiate(playerHudPrefab);
@@ -488,7 +488,7 @@ public class PlayerControl : MonoBehaviour {
 		if (characterSelectAvatar != null) {Destroy(characterSelectAvatar);}
 		
 		if (characterSet.profiles[characterID].charaName == "Random") {
-			characterType = (int)Random.Range(0, 5);
+			characterType = Random.Range(0, 5);
 		}
 		
 		if (characterType == 0) {
@@ -875,7 +875,7 @@ public class PlayerControl : MonoBehaviour {
 			}
 		}
 		else if (PlayerState == "PLAYING") {
-			healthBar.transform.localScale = Vector3.Lerp(healthBar.transform.localScale, new Vector3((float)health/100.0f, 1.0f, 1.0f), 0.2f);
+			healthBar.transform.localScale = Vector3.Lerp(healthBar.transform.localScale, new Vector3(health/100.0f, 1.0f, 1.0f), 0.2f);
 			
 			if (masterScript.gameStyle == "CARD") {
 				livesText.text = "Lives: "+lives;
