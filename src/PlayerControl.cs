@@ -988,8 +988,7 @@ public class PlayerControl : MonoBehaviour {
 			}
 			else {
 				if (theThing.GetComponent<TheThingScript>().thingOwner == null) {
-					Vector3 tP = theThing.transform.position;
-					if (Vector3.Distance(new Vector3(tP.x, theThing.transform.position.y, 0), avatarObj.transform.position) < 2) {
+					if (Vector3.Distance(new Vector3(theThing.transform.position.x, theThing.transform.position.y, 0), avatarObj.transform.position) < 2) {
 						theThing.GetComponent<TheThingScript>().thingOwner = avatarObj;
 						thingNearby = true;
 					}

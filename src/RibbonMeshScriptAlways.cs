@@ -81,8 +81,6 @@ public class RibbonMeshScriptAlways : MonoBehaviour {
 			ropeLinksArray[jj].transform.parent = ropeLinksArray[0].transform;
 			bonesArray[jj].transform.parent = ropeLinksArray[jj].transform;
 		}
-		for(int jj = 0; jj < bonesArray.Length; jj++) {
-		}
 		
 		for(int jj = 1; jj < bonesArray.Length; jj++) {
 			linkLengths[jj] = Vector3.Distance(ropeLinksArray[jj].transform.position, ropeLinksArray[jj-1].transform.position);
