@@ -105,7 +105,7 @@ public class MasterScript : MonoBehaviour {
 		ShuffleDeck();
 		pile = new ArrayList();
 		players = new GameObject[5];
-		for (int i = 0; i < 5; i ++) {
+		for (int i = 0; i < players.Length; i ++) {
 			players[i] = null;
 		}
 		HUDgamecards = new GameObject[3];
@@ -855,7 +855,7 @@ public class MasterScript : MonoBehaviour {
 
 		GameObject cardObjContainer = new GameObject();
 		cardObjContainer.name = "_CardObjContainer";
-		for (int i = 0; i < 55; i ++) {
+		for (int i = 0; i < deckOfCards.Length; i ++) {
 			GameObject newObj = new GameObject();
 			newObj.name = "card_"+i;
 			newObj.AddComponent<Card>();
