@@ -998,29 +998,29 @@ public class PlayerControl : MonoBehaviour {
 		
 		// Play a card
 		
-		bool selectionValidForPickup = false;
+		bool selectionValidForDrop = false;
 		
-		int pointType = 0;
+		int dropPointIndex = 0;
 		
 		if (PlayerState == "PLAYING" && !isGhost) {
 			for (int i = 0; i < dropPoints.Length; i++) {
 				if (Vector3.Distance(avatarObj.transform.position, dropPoints[i].transform.position) < 2) {
 					
 					if (hand[cardSelection] != null) {
-						selectionValidForPickup = true;
+						selectionValidForDrop = true;
 					}
-					pointType = i;
+					dropPointIndex = i;
 				}
 			}
 		}
 		
 		if (!playersTurn || masterScript.gameStyle != "CARD") {
-			selectionValidForPickup = false;
+			selectionValidForDrop = false;
 		}
 		
 		if (actionPressed && hand[cardSelection] != null) {
 			
-			if (selectionValidForPickup) {
+			if (selectionValidForDrop) {
 				if (masterScript.PlaceCardOnPile(hand[cardSelection], this)) {
 					
 					hand[cardSelection] = null;
@@ -1029,7 +1029,7 @@ public class PlayerControl : MonoBehaviour {
 					
 					GameObject movingCardObj = (GameObject)Instantiate(movingCard);
 					movingCardObj.transform.position = avatarObj.transform.position;
-					movingCardObj.GetComponent<MovingCardScript>().targetObj = dropPoints[pointType];
+					movingCardObj.GetComponent<MovingCardScript>().targetObj = dropPoints[dropPointIndex];
 					
 					
 				}	
